@@ -79,7 +79,7 @@ namespace Pelvevel.DevPartner.Shared.TRI
 				sb.Append("Valid: " + item.Valid.ToString() + Environment.NewLine);
 				DumpBuffer(sb);
 			}
-			WriteDumpHeader("ITEMS");
+			WriteDumpFooter("ITEMS");
 		}
 		private void DumpFieldsForItem(Item itemWithFields)
 		{
@@ -116,6 +116,7 @@ namespace Pelvevel.DevPartner.Shared.TRI
 
 		private void DumpBuffer(StringBuilder sb)
 		{
+			System.Diagnostics.Debug.Write(sb.ToString());
 		}
 
 		private StringBuilder GetBuffer(int size)

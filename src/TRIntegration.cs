@@ -95,12 +95,13 @@ namespace Pelvevel.DevPartner.Shared.TRI
 
 		public override Int32 GetHashCode()
 		{
-			throw new System.ApplicationException("Implement Me! - TRIntegration.GetHashCode()");
+			return _trDatabase.GetHashCode();
 		}	
 
 		public override bool Equals(object rhs)
 		{
-			throw new System.ApplicationException("Implement Me! - TRIntegration.Equals()");
+			TRIntegration other = rhs as TRIntegration;
+			return null != other && _trDatabase == other._trDatabase;
 		}
 	}
 }

@@ -1,6 +1,6 @@
 /*
  * Formats a long free-text field as name, tab and the value in double quotes, first cutting values
- * that reach 32750 characters.
+ * longer than 32750 characters.
  */
 namespace Pelvevel.DevPartner.Shared.TRI
 {
@@ -16,8 +16,8 @@ namespace Pelvevel.DevPartner.Shared.TRI
 		
 		public override string Format()
 		{
-			// A value of exactly 32750 characters is still cut, because the test is >=.
-			if(_decoratedObject.ItemFieldValue.Length >= _maxFieldLength)
+			// A value of exactly 32750 characters, the most a field holds, is kept whole.
+			if(_decoratedObject.ItemFieldValue.Length > _maxFieldLength)
 			{
 				TruncateData();
 			}
