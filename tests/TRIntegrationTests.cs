@@ -28,8 +28,8 @@ namespace Pelvevel.DevPartner.Shared.TRI.Tests
 		{
 			Directory.CreateDirectory(Folder);
 			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Folder, "registry"));
-			Database = Path.Combine(Folder, "TrackRecord.xml");
-			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TrackRecord.xml"), Database);
+			Database = Path.Combine(Folder, "database.xml");
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "database.xml"), Database);
 			using(Process register = Process.Start(new ProcessStartInfo(
 				Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tr.exe"), "/register \"" + Database + "\"") { UseShellExecute = false }))
 			{
@@ -109,7 +109,7 @@ namespace Pelvevel.DevPartner.Shared.TRI.Tests
 			Assert.Equal("", _integration.CustomDefectName);
 			Login();
 			Assert.True(_integration.CanSubmitTrackRecordDefect());
-			Assert.Equal("DevPartner Defect", _integration.CustomDefectName);
+			Assert.Equal("Custom Defect", _integration.CustomDefectName);
 
 			string otherDatabase = Path.Combine(_installation.Folder, "Other.xml");
 			File.WriteAllText(otherDatabase, File.ReadAllText(_installation.Database).Replace("DPS Defect", "Other Defect"));
