@@ -53,6 +53,7 @@ namespace Pelvevel.DevPartner.Shared.TRI
 			if (rk != null)
 			{
 				Object o = rk.GetValue(nameOfValue, defaultValue);
+				rk.Close();
 				if (o != null && (o is string))
 					return (string)o;
 			}
@@ -83,6 +84,7 @@ namespace Pelvevel.DevPartner.Shared.TRI
 			if (rk != null)
 			{
 				Object o = rk.GetValue(nameOfValue, defaultValue);
+				rk.Close();
 				if (o != null && (o is int))
 					return (int)o;
 			}
@@ -113,13 +115,14 @@ namespace Pelvevel.DevPartner.Shared.TRI
 			if (rk != null)
 			{
 				Object o = rk.GetValue(nameOfValue, defaultValue);
+				rk.Close();
 				if (o != null)
 				{
 					if (o is int)
 					{
 						return ((int)o == 0)? false : true;
 					}
-					else
+					else if (o is bool)
 						return (bool)o;
 				}
 			}
@@ -143,6 +146,7 @@ namespace Pelvevel.DevPartner.Shared.TRI
 			if (rk != null)
 			{
 				rk.SetValue(nameOfValue, value);
+				rk.Close();
 			}			
 		}
 
@@ -161,6 +165,7 @@ namespace Pelvevel.DevPartner.Shared.TRI
 			if (rk != null)
 			{
 				rk.SetValue(nameOfValue, value);
+				rk.Close();
 			}			
 		}
 
@@ -188,6 +193,7 @@ namespace Pelvevel.DevPartner.Shared.TRI
 			if (rk != null)
 			{
 				rk.DeleteValue(nameOfValue, false);
+				rk.Close();
 			}
 		}
 
@@ -200,7 +206,10 @@ namespace Pelvevel.DevPartner.Shared.TRI
 		///
 		public bool SubKeyExists()
 		{
-			return (subkey(false, false) != null)? true : false;
+			RegistryKey rk = subkey(false, false);
+			if (rk != null)
+				rk.Close();
+			return (rk != null)? true : false;
 		}
 
 		///	<summary>
@@ -212,7 +221,7 @@ namespace Pelvevel.DevPartner.Shared.TRI
 		public void CreateSubKey()
 		{
 			RegistryKey root = hiveToKey(hive);
-			root.CreateSubKey(subkeyPath);
+			root.CreateSubKey(subkeyPath).Close();
 		}
 
 		///	<summary>

@@ -80,6 +80,7 @@ namespace Pelvevel.DevPartner.Shared.TRI.Tests
 		public void IntegrationIsAvailableWhenInstalled()
 		{
 			Assert.True(_integration.IsTrackRecordIntegrationAvailableFor(DPSProductInfo.DPSProdId.ErrorDetection));
+			Assert.True(_installation.TrackRecordKey.GetBool("Database", true));
 		}
 
 		[Fact]
@@ -182,15 +183,14 @@ namespace Pelvevel.DevPartner.Shared.TRI.Tests
 			Assert.Throws<ApplicationException>(() => _integration.SubmitDefect(defect));
 
 			defect.Description = "Handle leaked";
-			string movedDatabase = _installation.Database + ".moved";
-			File.Move(_installation.Database, movedDatabase);
+			_installation.TrackRecordKey.SetString("Database", _installation.Database + ".missing");
 			try
 			{
 				Assert.Contains("exit code 1", Assert.Throws<ApplicationException>(() => _integration.SubmitDefect(defect)).Message);
 			}
 			finally
 			{
-				File.Move(movedDatabase, _installation.Database);
+				_installation.TrackRecordKey.SetString("Database", _installation.Database);
 			}
 			Assert.True(File.Exists(defect.SessionFile));
 		}
