@@ -26,9 +26,8 @@ namespace Pelvevel.DevPartner.Shared.TRI
 				// found, since that exception is swallowed.
 				stringResource = mgr.GetString(stringResourceName);
 			}
-			catch(MissingManifestResourceException ex)
+			catch(MissingManifestResourceException)
 			{
-				String ignoreMe = ex.Message;
 			}
 			return stringResource;
 		}
