@@ -34,7 +34,6 @@ namespace Pelvevel.DevPartner.Shared.TRI
 		static TRScriptItemStringDecorator()
 		{
 			MAX_FIELD_LENGTH = 2048;
-			MAX_FIELD_LENGTH = 2048;
 		}
 
 	}
