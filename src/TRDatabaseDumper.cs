@@ -156,7 +156,6 @@ namespace Pelvevel.DevPartner.Shared.TRI
 			if (abbrevs.Count() > 0)
 			{
 				IEnumerator enumerator = abbrevs._NewEnum as IEnumerator;
-				int count = 0;
 				while (enumerator.MoveNext())
 				{
 					Abbreviation abbrev = enumerator.Current as Abbreviation;
